@@ -1,0 +1,7 @@
+namespace Norremex.Communication {
+    internal enum BootState : byte {
+        NULL = 0,
+        Bootloader = 1,
+        Application = 2
+    }
+}

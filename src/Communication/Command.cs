@@ -1,0 +1,12 @@
+namespace Norremex.Communication {
+    internal enum Command : byte {
+        Boot = 1,
+        Version,
+        Reset,
+        SetPassword,
+        CheckPassword,
+        SetBinarySize,
+        AskPacketSize,
+        SendBinary
+    }
+}

@@ -1,0 +1,4 @@
+namespace Norremex.Gimbal.Struct {
+    public enum Param {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Norremex.Gimbal.Struct {
+    public enum Radio {
+        AttitudeControlInputRx,
+        AttitudeControlInputRy,
+        AttitudeControlInputRz,
+        HeadingYaw,
+        HeadingRoll,
+        HeadingPitch
+    }
+}

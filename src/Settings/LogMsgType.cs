@@ -1,0 +1,6 @@
+namespace Norremex.Settings {
+    internal enum LogMsgType {
+        Error,
+        Debug
+    }
+}
