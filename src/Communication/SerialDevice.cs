@@ -1,6 +1,8 @@
 namespace Norremex.Communication {
+    using System.Collections.Generic;
     using System.IO.Ports;
     using System.Management;
+    using Norremex.Settings;
 
     internal class SerialDevice {
         public SerialDevice(string portName, string describe) {
@@ -14,6 +16,20 @@ namespace Norremex.Communication {
         /// </summary>
         public override string ToString() {
             return PortName + " : " + Describe;
+        }
+
+        /// <summary>
+        /// The serial ports whose PNP device ID starts with one of the gimbal's USB IDs.
+        /// </summary>
+        public static List<SerialDevice> GetDevices() {
+            List<SerialDevice> devices = new List<SerialDevice>();
+            foreach (string id in Global.Informations.UsbID) {
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT * FROM Win32_SerialPort WHERE PNPDeviceID LIKE '" + id + "%'")) {
+                    foreach (ManagementBaseObject port in searcher.Get())
+                        devices.Add(new SerialDevice((string)port["DeviceID"], (string)port["Caption"]));
+                }
+            }
+            return devices;
         }
     }
 }

@@ -167,7 +167,7 @@ namespace Norremex.Gimbal.Struct {
         #endregion
 
         private string[] usbID = {
-            @"USB\\\\VID_2A58&PID_00BD"
+            @"USB\\VID_2A58&PID_00BD"
         };
         /// <summary>
         /// Must stay equal to the device ID that ReturnPacket checks in each reply.
