@@ -60,12 +60,7 @@ namespace Norremex.Gimbal {
             if (this.port != null)
                 this.port.Close();
             this.port = new SerialPort(device.PortName, 115200) { ReadTimeout = 1000 };
-            try {
-                this.port.Open();
-            } catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) {
-                this.process = null;
-                return "Cannot open " + device.PortName + ": " + e.Message;
-            }
+            this.port.Open();
             this.process = new CommunicationProcess(new Communicator(this.port.BaseStream));
             BootState bootState = this.process.AskBootState();
             this.process.AskVersion();
