@@ -104,7 +104,7 @@ namespace Norremex.Stubs {
             return buffer;
         }
 
-        private static void Write(Stream stream, Command command, byte[] data) {
+        internal static void Write(Stream stream, Command command, byte[] data) {
             byte[] frame = new byte[] { 0x3F, 0, 0xBD, (byte)command, (byte)data.Length, (byte)(data.Length >> 8) }.Concat(data).ToArray();
             frame[1] = (byte)frame.Skip(2).Aggregate(0x21, (x, b) => x ^ b);
             stream.Write(frame, 0, frame.Length);

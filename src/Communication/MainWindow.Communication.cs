@@ -65,7 +65,10 @@ namespace Norremex.Communication {
         public bool SetBinarySize(int size) {
             byte[] result = comm.CMD(Command.SetBinarySize, BitConverter.GetBytes(size));
             if (result == null) return false;
-            if (result.Length != 1) Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + result.Length + " ; at Norremex.Gpro.CommunicationProcess.AskPacketSize");
+            if (result.Length != 1) {
+                Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + result.Length + " ; at Norremex.Gpro.CommunicationProcess.AskPacketSize");
+                return false;
+            }
             if (result[0] == 1)
                 return true;
             Log.ToConsole(LogMsgType.Error, "Failed to set Binary Size; at Norremex.Gpro.CommunicationProcess.SetBinarySize");
@@ -73,12 +76,15 @@ namespace Norremex.Communication {
         }
 
         /// <summary>
-        /// Returns -1 when there is no reply at all.
+        /// Returns -1 when there is no reply or it is not two bytes long.
         /// </summary>
         public short AskPacketSize() {
             byte[] result = comm.CMD(Command.AskPacketSize);
             if (result == null) return -1;
-            if (result.Length != 2) Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + result.Length + " ; at Norremex.Gpro.CommunicationProcess.AskPacketSize");
+            if (result.Length != 2) {
+                Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + result.Length + " ; at Norremex.Gpro.CommunicationProcess.AskPacketSize");
+                return -1;
+            }
             return BitConverter.ToInt16(result, 0);
         }
 

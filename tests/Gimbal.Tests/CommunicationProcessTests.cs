@@ -67,5 +67,18 @@ namespace Norremex.Tests {
             Assert.Equal(-1, process.AskPacketSize());
             silent.Stop();
         }
+
+        [Fact]
+        public void ShortReply() {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            CommunicationProcess process = Connect(((IPEndPoint)listener.LocalEndpoint).Port);
+            NetworkStream device = listener.AcceptTcpClient().GetStream();
+            GimbalDevice.Write(device, Command.SetBinarySize, new byte[0]);
+            Assert.False(process.SetBinarySize(300));
+            GimbalDevice.Write(device, Command.AskPacketSize, new byte[] { 64 });
+            Assert.Equal(-1, process.AskPacketSize());
+            listener.Stop();
+        }
     }
 }
