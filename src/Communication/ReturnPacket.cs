@@ -19,7 +19,7 @@ namespace Norremex.Communication {
         /// Starts equal to Header, so XOR-ing the header byte cancels it and the check covers bytes
         /// 1 onward only.
         /// </summary>
-        private byte checksum = 0x3F;
+        private byte checksum = Header;
         private byte[] data;
 
         public Command Command {
@@ -80,12 +80,12 @@ namespace Norremex.Communication {
         }
 
         public override string ToString() {
-            string byteDate = "";
+            string byteData = "";
             foreach (byte b in this.data) {
-                byteDate += String.Format("0x{0:X}", b) + " ";
+                byteData += String.Format("0x{0:X}", b) + " ";
             }
 
-            return byteDate;
+            return byteData;
         }
     }
 }
