@@ -74,24 +74,24 @@ namespace Norremex.Gimbal.Struct {
         /// </summary>
         public event PropertyChangedEventHandler PropertyChanged {
             add {
-                PropertyChangedEventHandler handler = this.changeEvent;
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler current = this.changeEvent;
+                PropertyChangedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.changeEvent, handler3, handler2);
+                    previous = current;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.changeEvent, updated, previous);
                 }
-                while (handler != handler2);
+                while (current != previous);
             }
             remove {
-                PropertyChangedEventHandler handler = this.changeEvent;
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler current = this.changeEvent;
+                PropertyChangedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref this.changeEvent, handler3, handler2);
+                    previous = current;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.changeEvent, updated, previous);
                 }
-                while (handler != handler2);
+                while (current != previous);
             }
         }
 
@@ -363,23 +363,23 @@ namespace Norremex.Gimbal.Struct {
         /// </summary>
         public event PropertyChangedEventHandler PropertyChanged {
             add {
-                PropertyChangedEventHandler handler = this.changeEvent;
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler current = this.changeEvent;
+                PropertyChangedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.changeEvent, handler3, handler2);
+                    previous = current;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.changeEvent, updated, previous);
                 }
-                while (handler != handler2);
+                while (current != previous);
             }
             remove {
-                PropertyChangedEventHandler handler = this.changeEvent;
-                PropertyChangedEventHandler handler2;
+                PropertyChangedEventHandler current = this.changeEvent;
+                PropertyChangedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    PropertyChangedEventHandler handler3 = (PropertyChangedEventHandler)Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.changeEvent, handler3, handler2);
-                } while (handler != handler2);
+                    previous = current;
+                    PropertyChangedEventHandler updated = (PropertyChangedEventHandler)Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange(ref this.changeEvent, updated, previous);
+                } while (current != previous);
             }
         }
 
