@@ -10,9 +10,7 @@ namespace Norremex.Converters {
             if (!(value is float))
                 return false;
 
-            float v = (float)value;
-
-            return v == -1;
+            return (float)value == -1;
         }
         /// <summary>
         /// Maps back to -1 or 1; a non-bool falls back to 1.
@@ -21,9 +19,7 @@ namespace Norremex.Converters {
             if (!(value is bool))
                 return 1f;
 
-            bool v = (bool)value;
-
-            return v ? -1f : 1;
+            return (bool)value ? -1f : 1;
         }
     }
 }

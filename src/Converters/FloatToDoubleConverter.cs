@@ -14,9 +14,7 @@ namespace Norremex.Converters {
         /// 0.100000001490116. The default zero decimal places shows whole numbers.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
-            float v = (float)value;
-            Decimal dec = new decimal(v);
-            return System.Math.Round(Decimal.ToDouble(dec), this.DecimalPlaces);
+            return Math.Round(Decimal.ToDouble(new decimal((float)value)), this.DecimalPlaces);
 
         }
         /// <summary>
@@ -24,8 +22,7 @@ namespace Norremex.Converters {
         /// or out-of-range input.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture) {
-            double v = (double)value;
-            return (float)new decimal(v);
+            return (float)new decimal((double)value);
         }
     }
 }
