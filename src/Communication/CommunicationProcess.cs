@@ -89,11 +89,11 @@ namespace Norremex.Communication {
         }
 
         /// <summary>
-        /// Sends count bytes of tdata starting at offset; only a single-byte reply of 1 counts as
+        /// Sends count bytes of data starting at offset; only a single-byte reply of 1 counts as
         /// success.
         /// </summary>
-        public bool SendBinary(byte[] tdata, int offset, int count) {
-            byte[] result = comm.CMD(Command.SendBinary, tdata, offset, count);
+        public bool SendBinary(byte[] data, int offset, int count) {
+            byte[] result = comm.CMD(Command.SendBinary, data, offset, count);
             if (result == null) return false;
             if (result.Length != 1) {
                 Log.ToConsole(LogMsgType.Error, "Return Data Length Failed : " + result.Length + " ; at Norremex.Gpro.CommunicationProcess.SendBinary");
